@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FBShareButton : MonoBehaviour
+{
+    public void ShareButtonOnClick()
+    {
+        FacebookManager.Instance.ShareLink();
+    }
+}

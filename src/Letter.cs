@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Letter : MonoBehaviour
+{
+    public char let;
+    public bool space;
+}

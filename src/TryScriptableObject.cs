@@ -1,0 +1,9 @@
+using UnityEngine;
+
+using System.Collections.Generic;
+
+public class TryScriptableObject : ScriptableObject
+{
+
+	public List<Ingredient> asufdhj;
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TryScriptableObject2 : ScriptableObject
+{
+    public List<TryScriptableObject> weqweqw;
+}
