@@ -232,12 +232,12 @@ public class FacebookManager : MonoBehaviour
             permissions.Add("public_profile");
             permissions.Add("email");
             permissions.Add("user_friends");
-            // Only this login type starts a login. The publish-permissions branch does nothing, so
-            // its callbacks never fire.
             FB.LogInWithReadPermissions(permissions, OnLoginCallBack);
         }
         else if (fbLoginType == FBLogInType.LogInWithPublishPermissions)
         {
+            permissions.Add("publish_actions");
+            FB.LogInWithPublishPermissions(permissions, OnLoginCallBack);
         }
 
     }
@@ -273,11 +273,13 @@ public class FacebookManager : MonoBehaviour
 
 
     /// <summary>
-    /// Invokes the callback method onLogOut.
+    /// Logs the player out, then invokes the callback method onLogOut.
     /// </summary>
     /// <param name="onLogOut">Invoked when logging out the player.</param>
     public void LogOut(UnityAction onLogOut = null)
     {
+        FB.LogOut();
+
         if (onLogOut != null)
         {
             onLogOut.Invoke();

@@ -52,11 +52,6 @@ public class InGameScript : MonoBehaviour
     {
         instance = this;
         newGame = true;
-    }
-
-    // Start is called before the first frame update
-    void Start()
-    {
         main = MainScript.Instance;
         // One mystery box is a thirteenth of the row width. A row holds at most 13 boxes, for
         // example 650 wide gives 50 per box.
@@ -64,6 +59,11 @@ public class InGameScript : MonoBehaviour
         // Child width control is turned off so that the sizeDelta widths set in
         // AssignMysteryLetters are kept.
         mRow1.GetComponentInParent<VerticalLayoutGroup>().childControlWidth = false;
+    }
+
+    // Start is called before the first frame update
+    void Start()
+    {
         if (newGame)
         {
             SetUp();
@@ -80,8 +80,7 @@ public class InGameScript : MonoBehaviour
     }
 
     /// <summary>
-    /// OnEnable also calls SetUp, so on the first activation SetUp can run twice, once here and
-    /// once in Start while newGame is still true.
+    /// SetUp runs once per activation: it clears newGame, so Start does not set up again.
     /// </summary>
     void OnEnable()
     {
@@ -93,6 +92,7 @@ public class InGameScript : MonoBehaviour
     void Update()
     {
         IdleState();
+        AdminAccess();
     }
 
     private void AdminAccess()

@@ -32,7 +32,7 @@ public class MenuScript : MonoBehaviour
     void Start()
     {
         // Shows an interstitial each time the menu starts.
-        AdMobManager.Instance.ShowInterstitial();
+        UnityAdsManager.Instance.ShowAd();
     }
 
     /// <summary>

@@ -135,12 +135,13 @@ public class Transition : MonoBehaviour {
     public void ShowAnimatedLogo(){
         logo.GetComponent<Animator>().SetTrigger("TransitionTrigger");
         gameLogo.SetActive(true);
-        // Only the left lid particle is turned back on here.
+        // Both lid particles are turned back on here.
         PutLidBackOn();
     }
 
     private IEnumerator ShowAnimatedLogoWithDelay(float delay){
         yield return new WaitForSeconds(delay);
+        ShowAnimatedLogo();
     }
 
     /// <summary>
@@ -164,6 +165,7 @@ public class Transition : MonoBehaviour {
 
     public void PutLidBackOn(){
         lidParticleLeft.SetActive(true);
+        lidParticleRight.SetActive(true);
         // This fires the same lid trigger that TweenAnimatorsWithDelay fires.
         lidAnimator.SetTrigger("TransitionTrigger");
     }
