@@ -210,7 +210,7 @@ public static class Commands
             Animator animator = g.GetComponent<Animator>();
             screen.Append(new string(' ', 2 * item.Value)).Append(g.name);
             screen.Append(text != null ? " \"" + text.text + "\"" : string.Empty);
-            screen.Append(image != null && image.sprite != null ? " [" + image.sprite.name + (image.enabled ? "]" : ", hidden]") : string.Empty);
+            screen.Append(image != null && image.sprite != null ? " [" + (string.IsNullOrEmpty(image.sprite.name) ? "sprite" : image.sprite.name) + (image.enabled ? "]" : ", hidden]") : string.Empty);
             screen.Append(button != null ? (button.interactable && button.enabled ? " <tap>" : " <off>") : string.Empty);
             screen.Append(toggle != null ? (toggle.isOn ? " <on>" : " <off>") : string.Empty);
             screen.Append(animator != null && animator.Triggers.Count > 0 ? " (" + animator.Triggers.Last() + ")" : string.Empty);

@@ -64,8 +64,13 @@ public static class Scenes
         Button(menuButtons.transform, "Play", menuScript.ToTransitionInGame);
         Button(menuButtons.transform, "Leaderboard", menuScript.LeaderboardOnClick);
         Button(menuButtons.transform, "Cookbook", menuScript.CookbookOnClick);
-        Button(menuButtons.transform, "Credits", menuScript.CreditsOnClick);
+        GameObject creditsButton = Button(menuButtons.transform, "Credits", menuScript.CreditsOnClick);
         GameObject spinButton = Button(menuButtons.transform, "Spin", menuScript.SpinOnClick);
+        foreach (GameObject panelButton in new[] { creditsButton, spinButton })
+        {
+            // The inspector's second listener shows the transition panel, whose state was just set.
+            panelButton.GetComponent<Button>().onClick.AddListener(() => transitionPanel.SetActive(true));
+        }
         Button(menuButtons.transform, "Reset", menuScript.ResetSaveFile);
         Text timer = Text(Make("TimerHolder", spinButton.transform).transform, "Timer", string.Empty);
         Toggle bgm = Make("BGM", menu.transform, typeof(Toggle)).GetComponent<Toggle>();
@@ -96,7 +101,7 @@ public static class Scenes
         GameObject row1 = Make("MRow (1)", rows.transform, typeof(HorizontalLayoutGroup));
         GameObject row2 = Make("MRow (2)", rows.transform, typeof(HorizontalLayoutGroup));
         ((RectTransform)row1.transform).sizeDelta = ((RectTransform)row2.transform).sizeDelta = new Vector2(650, 50);
-        ((RectTransform)Make("BankLettersHolder", inGame.transform).transform).sizeDelta = new Vector2(Screen.width, 200);
+        ((RectTransform)Make("BankLettersHolder", inGame.transform).transform).sizeDelta = new Vector2(800, 200);
         GameObject minusCoins = Disabling("MinusCoins", inGame.transform, typeof(MinusCoinsScript), 0.5f);
         GameObject notEnough = Disabling("NotEnough", inGame.transform, typeof(PopUpScript), 1f);
         GameObject noneToDo = Disabling("NoneToDo", inGame.transform, typeof(PopUpScript), 1f);
@@ -167,8 +172,8 @@ public static class Scenes
         // after Transition's coroutines (at most 1.5 s) have run.
         Animator transitionClip = transitionPanel.GetComponent<Animator>();
         transitionClip.AddEvent(null, 0.3f, () => transitionPanel.SendMessage("TransitionTo"));
-        transitionClip.AddEvent(null, 1.9f, () => transitionPanel.SendMessage("DisableTransition"));
-        transitionClip.AddEvent("TransitionTrigger", 0.1f, () => transitionPanel.SetActive(false));
+        transitionClip.AddEvent(null, 1.85f, () => transitionPanel.SendMessage("DisableTransition"));
+        transitionClip.AddEvent("TransitionTrigger", 0.05f, () => transitionPanel.SetActive(false));
 
         // The letters are built by MagicScript's own editor methods from the two prefabs.
         GameObject prefabs = Make("Prefabs", null);

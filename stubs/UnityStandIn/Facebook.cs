@@ -59,6 +59,7 @@ namespace Facebook.Unity
             userId = null;
             onHideUnity = null;
             photos.Clear();
+            posts = 0;
         }
 
         public static void Init(Action onInitComplete, Action<bool> onHideUnity)

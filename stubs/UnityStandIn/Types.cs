@@ -76,13 +76,13 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>The setting PERSISTENT_DATA_PATH points it elsewhere.</summary>
+        /// <summary>The folder exists, as in Unity; the setting PERSISTENT_DATA_PATH points it elsewhere.</summary>
         public static string persistentDataPath
         {
             get
             {
-                return Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH")
-                    ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "Game");
+                return Directory.CreateDirectory(Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH")
+                    ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "Game")).FullName;
             }
         }
     }
