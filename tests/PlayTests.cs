@@ -89,12 +89,18 @@ public class PlayTests : Harness
         Assert.Equal("CHICKEN NOODLE SOUP", Text("DishName"));
         Assert.Equal("+10", Text("CoinsAdded"));
         Assert.True(Logged("Sound: Sparkle"));
+        Run("tap Cookbook");
+        Assert.True(Shown("CookbookPanel"));
 
         int ads = EngineHost.Log.Count(l => l == "Unity Ads: showing video");
         Run("tap Next", "tap Next", "wait 2");
         Assert.Equal("Level 4", Text("Level"));
         Assert.Equal("20", Text("Coins"));
         Assert.Equal(ads + 1, EngineHost.Log.Count(l => l == "Unity Ads: showing video"));
+        Spell("pancake");
+        Run("wait 2");
+        Assert.Equal("PANCAKE", Text("DishName"));
+        Assert.Equal("+5", Text("CoinsAdded"));
     }
 
     [Fact]
