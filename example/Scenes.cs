@@ -165,7 +165,7 @@ public static class Scenes
         Set(transition, "openingPanel", opening, "menuPanel", menu, "inGamePanel", inGame, "stageClearPanel", stageClear,
             "completeStagePanel", complete, "spinPanel", spin, "creditsPanel", credits, "logo", logo,
             "shelf", Make("Shelf", environment.transform), "stove", Make("Stove", environment.transform), "particleConfetti", confetti,
-            "ingredientNames", labels, "cameraAnimator", cameraAnimator, "environementAnimator", environment.GetComponent<Animator>(),
+            "ingredientNames", names.Select(n => n.gameObject).ToArray(), "cameraAnimator", cameraAnimator, "environementAnimator", environment.GetComponent<Animator>(),
             "lidAnimator", lid.GetComponent<Animator>(), "gameLogo", gameLogo, "lidParticleLeft", Make("LidParticleLeft", lid.transform, typeof(ParticleSystem)),
             "lidParticleRight", Make("LidParticleRight", lid.transform, typeof(ParticleSystem)), "loadingGameobject", loading);
         // The transition clip swaps the panels, later plays its way out, then hides the panel,

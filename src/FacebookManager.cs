@@ -250,8 +250,7 @@ public class FacebookManager : MonoBehaviour
     {
         if (result.Error == null)
         {
-            // When there is no error but the player is not logged in, neither success nor fail
-            // fires.
+            // With no error but no login, as when the player cancels the dialog, fail fires.
             if (FB.IsLoggedIn)
             {
                 //You can do something here once the player is logged in.
@@ -259,6 +258,10 @@ public class FacebookManager : MonoBehaviour
                 {
                     onLoginSuccessEvent.Invoke();
                 }
+            }
+            else if (onLoginFailEvent != null)
+            {
+                onLoginFailEvent.Invoke();
             }
         }
         else
@@ -328,9 +331,8 @@ public class FacebookManager : MonoBehaviour
         else
         {
             // After a successful login this re-enters LoadUserProfile and the profile request then
-            // runs. If the login fails, onFail is never invoked, because only onSuccess is chained
-            // through.
-            LogIn(FBLogInType.LogInWithReadPermissions, () => LoadUserProfile(onSuccess, onFail));
+            // runs. If the login fails, onFail is invoked.
+            LogIn(FBLogInType.LogInWithReadPermissions, () => LoadUserProfile(onSuccess, onFail), onFail);
         }
     }
 
@@ -350,6 +352,7 @@ public class FacebookManager : MonoBehaviour
 
             JSONObject dictionary = new JSONObject(result.RawResult.ToString());
 
+            middleName = null;
             //If the user has a middle name, we will save that as well.
             if (dictionary.HasField("middle_name"))
             {
@@ -388,9 +391,8 @@ public class FacebookManager : MonoBehaviour
         //If you are not logged into Facebook, we will log you into Facebook.
         if (!FB.IsLoggedIn)
         {
-            // A login failure drops this share request silently, since only the success path
-            // re-enters ShareLink.
-            LogIn(FBLogInType.LogInWithReadPermissions, () => ShareLink(onSuccess, onFail, onCancel));
+            // A login failure invokes onFail; only the success path re-enters ShareLink.
+            LogIn(FBLogInType.LogInWithReadPermissions, () => ShareLink(onSuccess, onFail, onCancel), onFail);
             return;
         }
 
@@ -476,7 +478,7 @@ public class FacebookManager : MonoBehaviour
         //Logs the player into facebook
         if ( !FB.IsLoggedIn )
         {
-            LogIn( FBLogInType.LogInWithReadPermissions, () => ShareScreenShot( onUploadSuccess, onUpLoadFail ) );
+            LogIn( FBLogInType.LogInWithReadPermissions, () => ShareScreenShot( onUploadSuccess, onUpLoadFail ), onUpLoadFail );
             return;
         }
 
@@ -531,6 +533,7 @@ public class FacebookManager : MonoBehaviour
 
             //Convert our 2D Texture into a PNG.
             byte[] dataToSave = screenTexture.EncodeToPNG();
+            Destroy( screenTexture );
 
             //Now we save our PNG to the device for later use.
             string destination = Path.Combine( Application.persistentDataPath, System.DateTime.Now.ToString( "yyyy-MM-dd-HHmmss" ) + ".png");
@@ -588,10 +591,9 @@ public class FacebookManager : MonoBehaviour
 
             if (pictureResult.Texture != null)
             {
-                // Pictures shorter than 127 pixels use their full size. Larger ones are cropped to
-                // 128x128 from the bottom-left, which assumes the texture is at least 128 pixels
-                // wide and tall.
-                if (pictureResult.Texture.height < 127)
+                // Pictures under 128 pixels wide or tall use their full size. Larger ones are
+                // cropped to 128x128 from the bottom-left. Nothing is set once the image is gone.
+                if (profileImage != null && (pictureResult.Texture.height < 128 || pictureResult.Texture.width < 128))
                 {
                     profileImage.sprite = Sprite.Create(pictureResult.Texture, new Rect(0, 0, pictureResult.Texture.width, pictureResult.Texture.height), new Vector2());
                 }

@@ -16,7 +16,7 @@ public class Ingredient : IComparable<Ingredient>
 
     /// <summary>
     /// Orders by id character by character over the shared prefix. When one id is a prefix of the
-    /// other, or both are equal, the result is 1.
+    /// other, the shorter comes first; equal ids give 0.
     /// </summary>
     public int CompareTo(Ingredient other)
     {
@@ -43,6 +43,6 @@ public class Ingredient : IComparable<Ingredient>
             }
         }
 
-        return 1;
+        return id.Length.CompareTo(other.id.Length);
     }
 }

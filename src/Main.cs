@@ -105,7 +105,7 @@ public class Main : MonoBehaviour
             temp += mysteryLetters[i].GetComponent<Letter>().let;
         }
 
-        if (temp == food.id.ToUpper())
+        if (temp == food.id.ToUpper().Replace('-', ' '))
         {
             stageClearPanel.SetActive(true);
             cuisineImage.GetComponent<Image>().sprite = food.sprite;
@@ -159,7 +159,7 @@ public class Main : MonoBehaviour
         int i = 0;
         while (i < mysteryLetters.Length)
         {
-            if (!mysteryLetters[i].GetComponent<Button>().interactable && !mysteryLetters[i].GetComponent<Letter>().space)
+            if (mysteryLetters[i].activeSelf && !mysteryLetters[i].GetComponent<Button>().interactable && !mysteryLetters[i].GetComponent<Letter>().space)
             {
                 g.GetComponent<Button>().interactable = false;
                 mysteryLetters[i].GetComponent<Button>().interactable = true;

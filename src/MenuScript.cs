@@ -173,7 +173,7 @@ public class MenuScript : MonoBehaviour
 
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetInt("LevelData", 0);
-        PlayerPrefs.SetInt("CoinData", 10);
+        PlayerPrefs.SetInt("CoinData", 15);
         PlayerPrefs.Save();
     }
 

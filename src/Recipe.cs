@@ -24,8 +24,8 @@ public class Recipe : IComparable<Recipe>
     }
 
     /// <summary>
-    /// Same ordering as Ingredient: ids compared over their shared prefix, with 1 when one is a
-    /// prefix of the other or both are equal.
+    /// Same ordering as Ingredient: ids compared over their shared prefix, then the shorter first;
+    /// equal ids give 0.
     /// </summary>
     public int CompareTo(Recipe other)
     {
@@ -52,6 +52,6 @@ public class Recipe : IComparable<Recipe>
             }
         }
 
-        return 1;
+        return id.Length.CompareTo(other.id.Length);
     }
 }

@@ -56,7 +56,7 @@ public class Transition : MonoBehaviour {
                 break;
             case ChangeOverTo.MenuToIngame:
                 MenuOnly(false);
-                inGamePanel.SetActive(true);
+                InGameOnly(true);
                 break;
             case ChangeOverTo.InGameToMenu:
                 InGameOnly(false);
@@ -70,7 +70,7 @@ public class Transition : MonoBehaviour {
                 break;
             case ChangeOverTo.StageClearToInGame:
                 stageClearPanel.SetActive(false);
-                inGamePanel.SetActive(true);
+                InGameOnly(true);
                 break;
             case ChangeOverTo.StageClearToCompleteStage:
                 stageClearPanel.SetActive(false);

@@ -24,7 +24,7 @@ public abstract class Harness : IDisposable
     protected Harness()
     {
         Commands.RealTime = false;
-        foreach (string setting in new[] { "http_proxy", "FB_USER_ID", "FB_FIRST_NAME", "FB_MIDDLE_NAME", "FB_LAST_NAME" })
+        foreach (string setting in new[] { "http_proxy", "FB_USER_ID", "FB_FIRST_NAME", "FB_MIDDLE_NAME", "FB_LAST_NAME", "FB_CANCEL_LOGIN" })
         {
             Environment.SetEnvironmentVariable(setting, null);
         }

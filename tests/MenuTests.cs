@@ -36,7 +36,7 @@ public class MenuTests : Harness
         Assert.Equal(0, MainScript.Instance.level);
         Assert.Equal(15, MainScript.Instance.coins);
         Assert.False(PlayerPrefs.HasKey("LastSpin"));
-        Assert.Equal(10, PlayerPrefs.GetInt("CoinData"));
+        Assert.Equal(15, PlayerPrefs.GetInt("CoinData"));
         Run("call MagicScript ResetData");
         Assert.Equal(15, PlayerPrefs.GetInt("CoinData"));
         Assert.Equal(0, PlayerPrefs.GetInt("LevelData"));

@@ -201,6 +201,8 @@ public class PlayTests : Harness
         Assert.False(Shown("InGame"));
         Assert.True(Shown("LidParticleLeft") && Shown("LidParticleRight") && Shown("GameLogo"));
         Assert.True(Logged("GameAnalytics: gameBacked"));
+        Run("tap Play", "wait 2", "tap Ingredient 1");
+        Assert.True(Shown("Name 1"));
     }
 
     [Fact]

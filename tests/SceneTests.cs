@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Facebook.Unity;
@@ -43,9 +44,13 @@ public class SceneTests : Harness
         FacebookManager.Instance.LogIn(FBLogInType.LogInWithReadPermissions, () => done = "in", () => done = "failed");
         Assert.Equal("failed", done);
         FacebookManager.Instance.LoadUserProfile(() => done = "profile", () => done = "profile failed");
-        Assert.Equal("failed", done);
+        Assert.Equal("profile failed", done);
 
         SignIn(null);
+        Environment.SetEnvironmentVariable("FB_CANCEL_LOGIN", "1");
+        FacebookManager.Instance.LogIn(FBLogInType.LogInWithReadPermissions, () => done = "in", () => done = "cancelled");
+        Assert.Equal("cancelled", done);
+        Environment.SetEnvironmentVariable("FB_CANCEL_LOGIN", null);
         FacebookManager.Instance.LoadUserProfile(() => done = "profile");
         Assert.Equal("profile", done);
         Assert.Null(FacebookManager.Instance.GetMiddleName);
@@ -87,7 +92,12 @@ public class SceneTests : Harness
         Assert.True(Shown("StageClear"));
         Assert.Equal("Level 2", Text("Level"));
         Assert.False(Shown("Life 3"));
-        foreach (char expected in "SH")
+        foreach (char c in "SHISHKEBAB")
+        {
+            Run("tap " + main.bankLetters.First(b => b.GetComponent<Button>().interactable && b.GetComponent<Letter>().let == c).name);
+        }
+        Assert.Equal("Level 3", Text("Level"));
+        foreach (char expected in "PA")
         {
             Run("tap " + main.bankLetters.First(b => b.GetComponent<Button>().interactable && b.GetComponent<Letter>().let != expected).name);
         }
@@ -95,6 +105,31 @@ public class SceneTests : Harness
         Assert.False(Shown("InGame"));
         Run("tap Music", "tap BGM");
         Assert.False(main.GetComponent<AudioSource>().enabled);
+    }
+
+    [Fact]
+    public void TheLetterAfterAFullAnswerStaysInTheBank()
+    {
+        Start(Scenes.Prototype);
+        Run("tap Start");
+        Main main = Get<Main>("Main");
+        foreach (char c in "PIZAZ")
+        {
+            Run("tap " + main.bankLetters.First(b => b.GetComponent<Button>().interactable && b.GetComponent<Letter>().let == c).name);
+        }
+        GameObject other = main.bankLetters.First(b => b.GetComponent<Button>().interactable);
+        Run("tap " + other.name);
+        Assert.True(other.GetComponent<Button>().interactable);
+        Assert.DoesNotContain(EngineHost.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void IdsCompareLetterByLetterThenByLength()
+    {
+        Ingredient egg = new Ingredient("egg", null), eggplant = new Ingredient("eggplant", null);
+        Assert.Equal(new[] { -1, 1, 0 }, new[] { egg.CompareTo(eggplant), eggplant.CompareTo(egg), egg.CompareTo(new Ingredient("egg", null)) });
+        Recipe pan = new Recipe("pan", null), pancake = new Recipe("pancake", null);
+        Assert.Equal(new[] { -1, 1, 0 }, new[] { pan.CompareTo(pancake), pancake.CompareTo(pan), pan.CompareTo(new Recipe("pan", null)) });
     }
 
     [Fact]

@@ -265,9 +265,12 @@ namespace UnityEngine
             GameObject g = obj as GameObject;
             if (g == null)
             {
-                Component c = (Component)obj;
-                c.destroyed = true;
-                c.gameObject.components.Remove(c);
+                obj.destroyed = true;
+                Component c = obj as Component;
+                if (c != null)
+                {
+                    c.gameObject.components.Remove(c);
+                }
                 return;
             }
             g.activeFlag = false;

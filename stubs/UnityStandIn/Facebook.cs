@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity, Facebook.Unity.Example.MenuBase and
 // Facebook.MiniJSON). Nothing goes to the network: login signs in the account that the settings
-// FB_USER_ID, FB_FIRST_NAME, FB_MIDDLE_NAME (may be unset) and FB_LAST_NAME name, and every call
-// answers from that account, writing its answer to the log.
+// FB_USER_ID, FB_FIRST_NAME, FB_MIDDLE_NAME (may be unset) and FB_LAST_NAME name (with
+// FB_CANCEL_LOGIN set, the player cancels the login dialog), and every call answers from that
+// account, writing its answer to the log.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -81,6 +82,11 @@ namespace Facebook.Unity
 
         private static void LogIn(string call, IEnumerable<string> permissions, Action<IResult> callback)
         {
+            if (Setting("FB_CANCEL_LOGIN") != null)
+            {
+                Answer(call, callback, new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
+                return;
+            }
             string id = Environment.GetEnvironmentVariable("FB_USER_ID");
             if (string.IsNullOrEmpty(id))
             {
