@@ -3,7 +3,7 @@ using GameAnalyticsSDK;
 
 /// <summary>
 /// Analytics singleton. Instance is set in Start, so any caller that runs before this Start gets
-/// null.
+/// null. A second manager, as from the scene loading again, destroys itself.
 /// </summary>
 public class GameAnalyticsManager : MonoBehaviour
 {
@@ -16,6 +16,11 @@ public class GameAnalyticsManager : MonoBehaviour
 
     void Start()
     {
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         instance = this;
 
         // The SDK is initialized before the first event is sent.

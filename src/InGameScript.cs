@@ -276,7 +276,7 @@ public class InGameScript : MonoBehaviour
                 indexM++;
                 k++;
 
-                if (indexM < 13)
+                if (indexM <= 13)
                 {
                     colMrow1++;
                 }

@@ -4,7 +4,7 @@ public class LetterExample : MonoBehaviour
 {
     public string letter;
     public void OnLetterClick () {
-        MainExample.Instance.MainOnLetterClick("A");
+        MainExample.Instance.MainOnLetterClick(letter);
         MainExample.Instance.ExamplePa();
     }
 }

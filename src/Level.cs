@@ -77,11 +77,10 @@ public class Level
                     {
                         recipeString += recipeStringSplit[j];
 
-                        // id_2 is split by the word count of id, so a set id_2 needs at least as
-                        // many words.
+                        // id_2 is joined whole, whatever its word count.
                         if (recipeItem.id_2 != string.Empty)
                         {
-                            recipeString2 += recipeStringSplit2[j];
+                            recipeString2 = string.Join(string.Empty, recipeStringSplit2);
                         }
                     }
                 }

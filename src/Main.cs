@@ -114,6 +114,10 @@ public class Main : MonoBehaviour
             {
                 level = 0;
                 HP = 3;
+                for (int i = 0; i < lifeBars.Length; i++)
+                {
+                    lifeBars[i].SetActive(true);
+                }
             }
             SetUp();
         }
@@ -253,6 +257,10 @@ public class Main : MonoBehaviour
         {
             level = 0;
             HP = 3;
+            for (int i = 0; i < lifeBars.Length; i++)
+            {
+                lifeBars[i].SetActive(true);
+            }
         }
         SetUp();
         skipButton.GetComponent<Button>().interactable = false;
@@ -264,7 +272,7 @@ public class Main : MonoBehaviour
         {
             foreach (var item in bankLetters)
             {
-                if (mysteryLetters[0].GetComponent<Letter>().let == item.GetComponent<Letter>().let)
+                if (!item.GetComponent<Button>().interactable && mysteryLetters[0].GetComponent<Letter>().let == item.GetComponent<Letter>().let)
                 {
                     item.GetComponent<Button>().interactable = true;
                     break;
@@ -274,7 +282,7 @@ public class Main : MonoBehaviour
 
         foreach (var item in bankLetters)
         {
-            if (item.GetComponent<Letter>().let == theList.food[level].id[0])
+            if (item.GetComponent<Button>().interactable && item.GetComponent<Letter>().let == theList.food[level].id[0])
             {
                 item.GetComponent<Button>().interactable = false;
                 mysteryLetters[0].GetComponent<Button>().interactable = false;

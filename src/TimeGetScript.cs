@@ -33,6 +33,7 @@ public class TimeGetScript : MonoBehaviour
         netTime = myHttpWebRequest.GetResponseHeader("date");
         if (netTime != null)
             lastSavedTime = netTime;
+        myHttpWebRequest.Dispose();
 
     }
 

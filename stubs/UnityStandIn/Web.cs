@@ -85,7 +85,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private readonly string url;
         private Task<HttpResponseMessage> request;
@@ -106,6 +106,14 @@ namespace UnityEngine.Networking
             bool found = request != null && request.IsCompletedSuccessfully
                 && (request.Result.Headers.TryGetValues(name, out values) || request.Result.Content.Headers.TryGetValues(name, out values));
             return found ? values.First() : null;
+        }
+
+        public void Dispose()
+        {
+            if (request != null && request.IsCompletedSuccessfully)
+            {
+                request.Result.Dispose();
+            }
         }
     }
 }
