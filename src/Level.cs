@@ -76,12 +76,12 @@ public class Level
                     for (int j = 0; j < recipeStringSplit.Length; j++)
                     {
                         recipeString += recipeStringSplit[j];
+                    }
 
-                        // id_2 is joined whole, whatever its word count.
-                        if (recipeItem.id_2 != string.Empty)
-                        {
-                            recipeString2 = string.Join(string.Empty, recipeStringSplit2);
-                        }
+                    // id_2 is joined whole, whatever its word count.
+                    if (recipeItem.id_2 != string.Empty)
+                    {
+                        recipeString2 = string.Join(string.Empty, recipeStringSplit2);
                     }
                 }
 
