@@ -5,5 +5,5 @@ using System.Collections.Generic;
 public class TryScriptableObject : ScriptableObject
 {
 
-	public List<Ingredient> asufdhj;
+	public List<Ingredient> ingredients;
 }

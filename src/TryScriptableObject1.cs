@@ -5,5 +5,5 @@ using System.Collections.Generic;
 public class TryScriptableObject1 : ScriptableObject
 {
 
-	public List<Recipe> weqweqw;
+	public List<Recipe> recipes;
 }

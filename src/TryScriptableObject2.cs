@@ -3,5 +3,5 @@ using UnityEngine;
 
 public class TryScriptableObject2 : ScriptableObject
 {
-    public List<TryScriptableObject> weqweqw;
+    public List<TryScriptableObject> ingredientLists;
 }
