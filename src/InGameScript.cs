@@ -214,7 +214,7 @@ public class InGameScript : MonoBehaviour
         // Shows an interstitial ad on every third level, but not on the first setup of a session.
         // The second condition always holds for any valid level index.
         if(!newGame && (main.level % 3) == 0 && (main.level + 1) <= main.list.levelList.Count){
-            AddMobAd();
+            ShowInterstitialAd();
             Debug.Log(main.level + "");
         }
         newGame = false;
@@ -303,12 +303,12 @@ public class InGameScript : MonoBehaviour
         mRow2.GetComponent<HorizontalLayoutGroup>().enabled = true;
     }
 
-    private int TotalLength(string[] temp, int index)
+    private int TotalLength(string[] words, int index)
     {
         int total = 0;
         for (int i = index; i >= 0; i--)
         {
-            total += temp[i].Length;
+            total += words[i].Length;
         }
         return total;
     }
@@ -479,7 +479,7 @@ public class InGameScript : MonoBehaviour
         coinHolder.text = "" + main.coins;
     }
 
-    private void AddMobAd()
+    private void ShowInterstitialAd()
     {
         UnityAdsManager.Instance.ShowAd();
     }

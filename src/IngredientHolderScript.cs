@@ -12,13 +12,13 @@ public class IngredientHolderScript : MonoBehaviour
     /// </summary>
     public bool checkState()
     {
-        bool temp = false;
+        bool zoomed = false;
         for (int i = 0; i < iHolder.Length; i++)
         {
-            temp = iHolder[i].GetComponent<ControllerIngrScript>().getAnimState();
-            if (temp)
+            zoomed = iHolder[i].GetComponent<ControllerIngrScript>().getAnimState();
+            if (zoomed)
                 break;
         }
-        return !temp;
+        return !zoomed;
     }
 }

@@ -38,7 +38,7 @@ public class LeaderboardManager : MonoBehaviour {
     
     private void Awake() {
         instance = this;
-        SeperateScoreEntry();
+        SeparateScoreEntry();
     }
 
     private void Update() {
@@ -48,7 +48,7 @@ public class LeaderboardManager : MonoBehaviour {
         }
     }
 
-    private void SeperateScoreEntry() {
+    private void SeparateScoreEntry() {
         if (scoreEntry==null) {
             return;
         }

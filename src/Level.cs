@@ -27,11 +27,11 @@ public class Level
     /// </summary>
     public Sprite GetIngredientSprite(int index)
     {
-        foreach (Ingredient sprite in IngredientList.Instance.ingredientList)
+        foreach (Ingredient ingredient in IngredientList.Instance.ingredientList)
         {
-            if (sprite.id == this.ingredients[index])
+            if (ingredient.id == this.ingredients[index])
             {
-                return sprite.sprite;
+                return ingredient.sprite;
             }
         }
 
@@ -40,11 +40,11 @@ public class Level
 
     public Sprite GetRecipeSprite()
     {
-        foreach (Recipe sprite in RecipeList.Instance.recipeList)
+        foreach (Recipe recipeItem in RecipeList.Instance.recipeList)
         {
-            if (sprite.id == this.recipe)
+            if (recipeItem.id == this.recipe)
             {
-                return sprite.sprite;
+                return recipeItem.sprite;
             }
         }
 

@@ -97,15 +97,15 @@ public class Main : MonoBehaviour
 
     void CheckWord()
     {
-        string temp = string.Empty;
+        string answer = string.Empty;
         Recipe food = theList.food[level];
 
         for (int i = 0; i < food.id.Length; i++)
         {
-            temp += mysteryLetters[i].GetComponent<Letter>().let;
+            answer += mysteryLetters[i].GetComponent<Letter>().let;
         }
 
-        if (temp == food.id.ToUpper().Replace('-', ' '))
+        if (answer == food.id.ToUpper().Replace('-', ' '))
         {
             stageClearPanel.SetActive(true);
             cuisineImage.GetComponent<Image>().sprite = food.sprite;

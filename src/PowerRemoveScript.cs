@@ -38,26 +38,26 @@ public class PowerRemoveScript : MonoBehaviour
                 }
             }
 
-            // w starts as all enabled bank letters.
-            List<GameObject> w = new List<GameObject>();
+            // wrongLetters starts as all enabled bank letters.
+            List<GameObject> wrongLetters = new List<GameObject>();
 
             foreach (GameObject bLetter in bank)
             {
                 if (bLetter.GetComponent<Button>().interactable)
                 {
-                    w.Add(bLetter);
+                    wrongLetters.Add(bLetter);
                 }
             }
 
-            // Takes one bank letter out of w per answer character, so repeated letters keep their
-            // copies. What stays in w is treated as wrong.
+            // Takes one bank letter out of wrongLetters per answer character, so repeated letters
+            // keep their copies. What stays in wrongLetters is treated as wrong.
             for (int i = 0; i < recipeName.Length; i++)
             {
-                foreach (GameObject bLetter in w)
+                foreach (GameObject bLetter in wrongLetters)
                 {
                     if (recipeName[i].ToString().ToLower() == bLetter.GetComponent<BankLetterScript>().LetterText.ToString())
                     {
-                        w.Remove(bLetter);
+                        wrongLetters.Remove(bLetter);
                         break;
                     }
                 }
@@ -67,14 +67,14 @@ public class PowerRemoveScript : MonoBehaviour
 
             // Disables half the wrong letters, rounded up, or all of them when that half is under
             // 3. Example: 7 wrong gives 4, and 4 wrong gives all 4 and shows cast.
-            if ((w.Count + 1) / 2 < 3)
+            if ((wrongLetters.Count + 1) / 2 < 3)
             {
-                toDisable = w.Count;
+                toDisable = wrongLetters.Count;
                 cast.SetActive(true);
             }
             else
             {
-                toDisable = (w.Count + 1) / 2;
+                toDisable = (wrongLetters.Count + 1) / 2;
             }
 
             // No wrong letters left: shows noneToDo and charges nothing.
@@ -88,12 +88,12 @@ public class PowerRemoveScript : MonoBehaviour
 
             for (int i = 0; i < toDisable; i++)
             {
-                // Picks at random without repeats, because each chosen letter leaves w.
-                int r = Random.Range(0, w.Count);
+                // Picks at random without repeats, because each chosen letter leaves wrongLetters.
+                int r = Random.Range(0, wrongLetters.Count);
 
-                w[r].GetComponent<BankLetterScript>().PowerReact();
-                w[r].GetComponent<Button>().interactable = false;
-                w.Remove(w[r]);
+                wrongLetters[r].GetComponent<BankLetterScript>().PowerReact();
+                wrongLetters[r].GetComponent<Button>().interactable = false;
+                wrongLetters.Remove(wrongLetters[r]);
             }
 
             InGameScript.Instance.SFXPlay(SFXManager.SFXType.PowerRemove);

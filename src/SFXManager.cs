@@ -18,25 +18,25 @@ public class SFXManager : MonoBehaviour
 	public void PlaySFX(SFXType type)
 	{
 		// The button clip is the fallback for any value not handled by the switch.
-		AudioClip cl = buttonSFX;
+		AudioClip clip = buttonSFX;
 
 		switch (type)
 		{
 			case SFXType.Button:
-				cl = buttonSFX;
+				clip = buttonSFX;
 				break;
 			case SFXType.Sparkle:
-				cl = sparkleSFX;
+				clip = sparkleSFX;
 				break;
 			case SFXType.PowerRemove:
-				cl = powerRemoveSFX;
+				clip = powerRemoveSFX;
 				break;
             case SFXType.PowerAdd:
-                cl = powerAddSFX;
+                clip = powerAddSFX;
                 break;
         }
 
 		// PlayOneShot lets clips overlap. This object needs an AudioSource.
-		GetComponent<AudioSource>().PlayOneShot(cl);
+		GetComponent<AudioSource>().PlayOneShot(clip);
 	}
 }

@@ -26,14 +26,14 @@ public class TimeGetScript : MonoBehaviour
 
     public IEnumerator GetInternetTime()
     {
-        UnityWebRequest myHttpWebRequest = UnityWebRequest.Get("http://www.microsoft.com");
-        yield return myHttpWebRequest.Send();
+        UnityWebRequest request = UnityWebRequest.Get("http://www.microsoft.com");
+        yield return request.Send();
         // Stays null until a reply carries a Date header; FixedUpdate skips the calculation while
         // it is null.
-        netTime = myHttpWebRequest.GetResponseHeader("date");
+        netTime = request.GetResponseHeader("date");
         if (netTime != null)
             lastSavedTime = netTime;
-        myHttpWebRequest.Dispose();
+        request.Dispose();
 
     }
 
