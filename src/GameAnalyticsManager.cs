@@ -25,7 +25,7 @@ public class GameAnalyticsManager : MonoBehaviour
 
         // The SDK is initialized before the first event is sent.
         GameAnalytics.Initialize();
-        DontDestroyOnLoad(transform.gameObject);
+        DontDestroyOnLoad(gameObject);
         CreateNewSingleStringEvent("GameLaunched");
     }
 

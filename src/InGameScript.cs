@@ -73,7 +73,7 @@ public class InGameScript : MonoBehaviour
 
     public void SetMrow1()
     {
-        foreach (GameObject l in instance.mysteryLetters)
+        foreach (GameObject l in mysteryLetters)
         {
             l.GetComponentInChildren<Image>().enabled = true;
         }
@@ -356,7 +356,7 @@ public class InGameScript : MonoBehaviour
             idleTime = 0;
         }
         // Every 5 seconds without a reset, the power-up idle animations are triggered again.
-        idleTime += 1 * Time.deltaTime;
+        idleTime += Time.deltaTime;
     }
 
     public void ResetIdleState()
@@ -458,9 +458,9 @@ public class InGameScript : MonoBehaviour
     {
         for (int i = 0; i < 26; i++)
         {
-            // Matches lowercase (97+i) or uppercase (65+i). Index 0 of letterImage is the blank
-            // sprite and 1 to 26 are A to Z, so the array needs 27 entries.
-            if (_let == (char)(97 + i) || _let == (char)(65 + i))
+            // Matches lowercase or uppercase. Index 0 of letterImage is the blank sprite and 1 to 26
+            // are A to Z, so the array needs 27 entries.
+            if (_let == 'a' + i || _let == 'A' + i)
             {
                 return letterImage[i + 1];
             }

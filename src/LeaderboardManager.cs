@@ -117,8 +117,7 @@ public class LeaderboardManager : MonoBehaviour {
     }
     
     private IEnumerator DownloadHighScoresFromDatabase() {
-        string Command = "/pipe/100";
-        WWW www = new WWW(webURL + publicCode +Command);
+        WWW www = new WWW(webURL + publicCode + "/pipe/100");
         yield return www;
         
         if (string.IsNullOrEmpty(www.error)) {
@@ -135,11 +134,11 @@ public class LeaderboardManager : MonoBehaviour {
         ClearLeaderboards();
 
         for (int i = 0; i < highscoresList.Length; i++) {
-            GameObject newEntry = Instantiate(scoreEntry) as GameObject;
+            GameObject newEntry = Instantiate(scoreEntry);
             newEntry.transform.SetParent(scoreContent.transform);
-            newEntry.transform.localPosition = new Vector3(scoreContent.transform.localPosition.x, scoreContent.transform.localPosition.y, scoreContent.transform.localPosition.z);
+            newEntry.transform.localPosition = scoreContent.transform.localPosition;
             newEntry.transform.localRotation = scoreContent.transform.localRotation;
-            newEntry.transform.localScale = new Vector3(1,1,1);
+            newEntry.transform.localScale = Vector3.one;
             newEntry.SetActive(true);
             
             Text username = newEntry.transform.Find("Name").GetComponent<Text>();

@@ -233,17 +233,17 @@ public class Main : MonoBehaviour
             {
                 if(type == 'B')
                 {
-                    return GetComponent<TheLists>().bankLetters[x + 1];
+                    return theList.bankLetters[x + 1];
                 }
-                return GetComponent<TheLists>().mysteryLetters[x + 1];
+                return theList.mysteryLetters[x + 1];
             }
         }
         if(type == 'B')
         {
-            return GetComponent<TheLists>().bankLetters[0];
+            return theList.bankLetters[0];
         }
          
-        return GetComponent<TheLists>().mysteryLetters[0];
+        return theList.mysteryLetters[0];
     }
 
     public void Skip () {

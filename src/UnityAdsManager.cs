@@ -27,7 +27,7 @@ public class UnityAdsManager : MonoBehaviour
     void Start()
     {
         Advertisement.Initialize(gameId, testMode);
-        DontDestroyOnLoad(transform.gameObject);
+        DontDestroyOnLoad(gameObject);
     }
 
     public void ShowAd()
