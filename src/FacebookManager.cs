@@ -57,9 +57,9 @@ public class FacebookManager : MonoBehaviour
 
             if (instance == null)
             {
-                GameObject prefabObject = new GameObject();
-                prefabObject.name = "FacebookManager";
-                instance = prefabObject.AddComponent<FacebookManager>();
+                GameObject managerObject = new GameObject();
+                managerObject.name = "FacebookManager";
+                instance = managerObject.AddComponent<FacebookManager>();
             }
 
             return instance;
