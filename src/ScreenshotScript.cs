@@ -30,7 +30,10 @@ public class ScreenshotScript : MonoBehaviour
 		screenTexture.ReadPixels(new Rect(screen.position.x + area.x, screen.position.y + area.y, area.width, area.height), 0, 0);
 		screenTexture.Apply();
 
+		byte[] dataToSave = screenTexture.EncodeToPNG();
+		Destroy(screenTexture);
+
 		string destination = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
-		File.WriteAllBytes(destination, screenTexture.EncodeToPNG());
+		File.WriteAllBytes(destination, dataToSave);
 	}
 }
